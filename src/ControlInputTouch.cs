@@ -9,8 +9,7 @@ public class ControlInputTouch : ControlInput
 
     private void Start()
     {
-        // The threshold is 0.1% of the screen size, e.g. 1.92 px on a 1920 px height; it is not
-        // read below, where any non-zero movement counts.
+        // The threshold is 0.1% of the screen size, e.g. 1.92 px on a 1920 px height.
         dragDistanceY = Screen.height * 0.1f / 100f;
         dragDistanceX = Screen.width * 0.1f / 100f;
     }
@@ -29,11 +28,11 @@ public class ControlInputTouch : ControlInput
         if (touch.phase == TouchPhase.Ended)
         {
             lp = touch.position;  //last touch position
-            // Any movement at all between press and release is a swipe; only a release at the
-            // exact start point is a tap.
-            if (Mathf.Abs(lp.x - fp.x) > 0 ||
-                Mathf.Abs(lp.y - fp.y) > 0)
+            // A movement beyond the drag distance on either axis is a swipe; a shorter one is a tap.
+            if (Mathf.Abs(lp.x - fp.x) > dragDistanceX ||
+                Mathf.Abs(lp.y - fp.y) > dragDistanceY)
             {
+                EventControl.CallSwipeDir(new Vector2(lp.x - fp.x, lp.y - fp.y).normalized);
                 // Equal horizontal and vertical movement falls to the vertical branch.
                 if (Mathf.Abs(lp.x - fp.x) > Mathf.Abs(lp.y - fp.y))
                 {

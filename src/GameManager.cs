@@ -465,9 +465,9 @@ public class GameManager : MonoBehaviour
 	{
         MusicEnable = value;
         PlayerPrefs.SetInt("MusicEnablePlayerPrefs", value?1:0);
-        // The music toggle drives the "SfxVol" mixer parameter, and the sound toggle drives
-        // "MusicVol". The levels are in dB, where 0 is full volume and -100 is effectively silent.
-        MasterMixer.SetFloat("SfxVol", value?0:-100);
+        // Each toggle drives its own mixer parameter. The levels are in dB, where 0 is full volume
+        // and -100 is effectively silent.
+        MasterMixer.SetFloat("MusicVol", value?0:-100);
         if ( gameUiInstance != null )
         {
             gameUiInstance.SetMusic(value);
@@ -478,7 +478,7 @@ public class GameManager : MonoBehaviour
     {
         SoundEnable = value;
         PlayerPrefs.SetInt("SoundEnablePlayerPrefs", value ? 1 : 0);
-        MasterMixer.SetFloat("MusicVol", value ? 0 : -100);
+        MasterMixer.SetFloat("SfxVol", value ? 0 : -100);
         if (gameUiInstance != null)
         {
             gameUiInstance.SetSound(value);

@@ -8,8 +8,8 @@ public class MoveSwipe : MonoBehaviour
     {
         mRig = GetComponent<Rigidbody2D>();
 
-        // Only SwipeDir is subscribed; the Swipe handler below is never attached here.
         EventControl.SwipeDir += EventControl_SwipeDir;
+        EventControl.Swipe += EventControl_Swipe;
         
     }
 

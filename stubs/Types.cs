@@ -30,6 +30,11 @@ namespace UnityEngine
             get { return (float)Math.Sqrt(sqrMagnitude); }
         }
 
+        public Vector2 normalized
+        {
+            get { return magnitude > 0 ? new Vector2(x / magnitude, y / magnitude) : zero; }
+        }
+
         public static Vector2 operator *(Vector2 a, float d)
         {
             return new Vector2(a.x * d, a.y * d);
