@@ -74,7 +74,7 @@ public static class Program
                     break;
                 case "hold":
                     Frame(TouchPhase.Began, centre);
-                    for (float t = 0.0f; t < Number(words[1]); t += EngineHost.FrameStep)
+                    for (int i = 0; i < Math.Round(Number(words[1]) / EngineHost.FrameStep); i++)
                         Frame(TouchPhase.Stationary, centre);
                     EngineHost.SetTouch(TouchPhase.Ended, centre);
                     break;
@@ -83,7 +83,7 @@ public static class Program
                     EngineHost.SetAxis("Vertical", Number(words[2]));
                     break;
                 case "wait":
-                    for (float t = EngineHost.FrameStep; t < Number(words[1]); t += EngineHost.FrameStep)
+                    for (int i = 1; i < Math.Round(Number(words[1]) / EngineHost.FrameStep); i++)
                         EngineHost.Step();
                     break;
                 case "skip":

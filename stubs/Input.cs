@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
