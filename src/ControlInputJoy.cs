@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class ControlInputJoy : ControlInput
 {
+    // The stick sends a swipe when pushed past this length, and must come back inside it before
+    // it sends another.
+    const float PushLength = 0.5f;
+    bool pushed;
 
     private void Start()
     {
@@ -17,9 +21,10 @@ public class ControlInputJoy : ControlInput
     {
         print(Input.GetAxis("Horizontal"));
         Vector2 dir = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
-        // Fires every frame while the stick is off centre, so holding it sends the same swipe
-        // repeatedly.
-        if (dir.sqrMagnitude != 0)
+        // One swipe a push: a held stick, or one resting slightly off centre, sends no more.
+        bool wasPushed = pushed;
+        pushed = dir.sqrMagnitude > PushLength * PushLength;
+        if (pushed && !wasPushed)
         {
             // The larger axis wins; on an exact diagonal tie the vertical branch is taken.
             if (Mathf.Abs(dir.x) > Mathf.Abs(dir.y))

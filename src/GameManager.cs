@@ -498,8 +498,8 @@ public class GameManager : MonoBehaviour
             gameUiInstance.SetNbGold(NbGold);
 
             // Unlocking requires strictly more gold than the price, plus the level requirement and
-            // a scene object for the next character.
-            if (NbGold > GetNextCharPrice() && CurrentLevel >= GetNextCharLevel() && playersDescList[CurrentCharacter + 1].Player != null)
+            // a scene object for the next character, if one follows.
+            if (NbGold > GetNextCharPrice() && CurrentLevel >= GetNextCharLevel() && CurrentCharacter + 1 < playersDescList.Count && playersDescList[CurrentCharacter + 1].Player != null)
                 gameUiInstance.EnableNewChar();
         }
     }
@@ -560,7 +560,7 @@ public class GameManager : MonoBehaviour
         // Here, unlike SetGold, the gold test is inclusive (>=).
         if (NbGold >= GetNextCharPrice() && gameUiInstance != null && CurrentLevel >= GetNextCharLevel() )
         {
-            if (playersDescList[CurrentCharacter + 1].Player != null )
+            if (CurrentCharacter + 1 < playersDescList.Count && playersDescList[CurrentCharacter + 1].Player != null )
                 gameUiInstance.EnableNewChar();
             else
                 gameUiInstance.BuyText.text = "NEW CHARACTER (<color=white>SOON</color>)\nCOST: <color=orange> "+ GetNextCharPrice() + "G </color> + <color=yellow> Level " + GetNextCharLevel().ToString()+ " </color>";
@@ -584,8 +584,7 @@ public class GameManager : MonoBehaviour
         SetGold(0);
         gameUiInstance.DisableNewChar();
         UpdateNewChar();
-        // This always stores 1, whatever CurrentCharacter now holds.
-        PlayerPrefs.SetInt("CharacterPlayerPrefs", 1);
+        PlayerPrefs.SetInt("CharacterPlayerPrefs", CurrentCharacter);
         gameUiInstance.BuyText.text = "NEW CHARACTER (<color=white>SOON</color>)\nCOST: <color=orange> 5000 G </color> + <color=yellow> KUNFU MASTER </color>";
         PlayerList[CurrentCharacter].SetActive(true);
         for (int i = 0; i < PlayerList.Length; i++)

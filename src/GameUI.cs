@@ -52,13 +52,21 @@ public class GameUI : MonoBehaviour
         if (highscoreText != null)
             highscoreText.text = "High Score: " + GameManager.instance.highscoreCount.ToString();
 
-        // These static subscriptions are never removed here, so a reloaded scene adds more
-        // handlers to the same static events.
+        // These static subscriptions are removed in OnDestroy, so a reloaded scene's new UI
+        // replaces the old one's handlers.
         GameManager.OnHighScroreChanged += GameManager_OnHighScroreChanged;
         GameManager.OnScoreChanged += GameManager_OnScoreChanged;
         GameManager.OnLiveChanged += GameManager_OnLiveChanged;
         GameManager.OnPlayerDestroyed += GameManager_OnPlayerDestroyed;
         UnpauseSnap.TransitionTo(0.1f);
+    }
+
+    void OnDestroy()
+    {
+        GameManager.OnHighScroreChanged -= GameManager_OnHighScroreChanged;
+        GameManager.OnScoreChanged -= GameManager_OnScoreChanged;
+        GameManager.OnLiveChanged -= GameManager_OnLiveChanged;
+        GameManager.OnPlayerDestroyed -= GameManager_OnPlayerDestroyed;
     }
 
     void GameManager_OnPlayerDestroyed()

@@ -13,6 +13,12 @@ public class MoveSwipe : MonoBehaviour
         
     }
 
+    void OnDestroy()
+    {
+        EventControl.SwipeDir -= EventControl_SwipeDir;
+        EventControl.Swipe -= EventControl_Swipe;
+    }
+
     void EventControl_SwipeDir(Vector2 value)
     {
         // A directional swipe turns gravity back on and adds an impulse of 5 per unit of the

@@ -138,11 +138,16 @@ public class PlayerControl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Static subscription, never removed in this class.
+        // Static subscription, removed in OnDestroy.
         EventControl.Swipe += ControlInput_Swipe;
         mAnim = GetComponent<Animator>();
         // Captured at start; the enable methods keep this X and replace only Y.
         DefaultColliderOffset = GetComponent<Collider2D>().offset;
+    }
+
+    void OnDestroy()
+    {
+        EventControl.Swipe -= ControlInput_Swipe;
     }
 
     void ControlInput_Swipe(EventControl.SwipeDirection obj)

@@ -177,7 +177,11 @@ namespace UnityEngine
         {
             base.Kill();
             foreach (Component c in components)
+            {
+                if (c.awake && c is MonoBehaviour b)
+                    EngineHost.Call(b, "OnDestroy");
                 c.destroyed = true;
+            }
             EngineHost.objects.Remove(this);
         }
     }

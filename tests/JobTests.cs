@@ -48,7 +48,7 @@ public class JobTests
     public void EachDeviceSendsSwipes()
     {
         Play.Start(Play.Trained);
-        List<EventControl.SwipeDirection> seen = Play.Swipes(() => Play.Run("left", "swipe 0 -50", "tap", "stick 0.5 0.5", "stick 0 0"));
+        List<EventControl.SwipeDirection> seen = Play.Swipes(() => Play.Run("left", "swipe 0 -50", "tap", "stick 0.5 0.5", "wait 0.2", "stick 0.1 0.05", "wait 0.2", "stick 0 0"));
         Assert.Equal(new[] { EventControl.SwipeDirection.Left, EventControl.SwipeDirection.Down, EventControl.SwipeDirection.touch, EventControl.SwipeDirection.Up }, seen);
     }
 
@@ -218,6 +218,16 @@ public class JobTests
         Assert.True(game.PlayerList[1].activeSelf);
         Assert.False(game.PlayerList[0].activeSelf);
         Assert.Equal(1, Play.Saved("CharacterPlayerPrefs"));
+
+        // With four fighters in the scene, the last one can be bought and is saved.
+        GameScene.Register();
+        EngineHost.Start(GameScene.Name, Play.Prefs("IntroScenePlayerPrefs=10", "CurrentTraining=4", "NbGoldPlayerPrefs=2300", "TotalHitPlayerPrefs=1300", "CharacterPlayerPrefs=2"));
+        game = GameManager.instance;
+        game.PlayerList = game.PlayerList.Append(new GameObject("Fighter3")).Append(new GameObject("Fighter4")).ToArray();
+        EngineHost.Step();
+        Play.Run("buy");
+        Assert.True(game.PlayerList[3].activeSelf);
+        Assert.Equal(3, Play.Saved("CharacterPlayerPrefs"));
     }
 
     [Fact]
@@ -249,12 +259,14 @@ public class JobTests
     public void PlayAndRestartLoadTheSceneAgainAndQuitEnds()
     {
         GameManager first = Play.Start(Play.Trained);
+        int handlers = Play.Handlers();
         Assert.Contains("LoadScreen: Loading...", Play.Run("play Game"));
         Assert.Contains("LoadScreen: gone", Play.Run("wait 0.1"));
         GameManager second = GameManager.instance;
         Assert.NotSame(first, second);
         Play.Run("restart");
         Assert.NotSame(second, GameManager.instance);
+        Assert.Equal(handlers, Play.Handlers());
         StringWriter log = new StringWriter();
         TextWriter error = System.Console.Error;
         System.Console.SetError(log);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,14 @@ static class Play
         act();
         EventControl.Swipe -= record;
         return seen;
+    }
+
+    /// <summary>
+    /// The handlers on the static events of the input and of the game.
+    /// </summary>
+    public static int Handlers()
+    {
+        return new[] { typeof(EventControl), typeof(GameManager) }.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic)).Select(f => f.GetValue(null) as Delegate).Sum(d => d == null ? 0 : d.GetInvocationList().Length);
     }
 
     public static int Saved(string key)
