@@ -66,11 +66,11 @@ public class BookSpaner : MonoBehaviour {
         SequenceIndex   = 0;
         OnPlayerSucced = onSucced;        
         string [] arr= txt.Split('-');
-        int e = 0;
+        int part = 0;
 
         foreach(string v in arr)
         {            
-            switch (e)
+            switch (part)
             {
                 case 0:
                     if ( v == "S" || v == "B")
@@ -91,7 +91,7 @@ public class BookSpaner : MonoBehaviour {
                         proj.ExitZoneX = ExitZoneX;
                         mProjList.Add(m);
                     }
-                    e = 10;
+                    part = 10;
                     break;
                 case 10:
                     int a = mProjList.Count - 1;
@@ -109,7 +109,7 @@ public class BookSpaner : MonoBehaviour {
                     {
                         proj2.transform.position = new Vector3(ReturnZoneX, this.HighYpos);
                     }
-                    e = 20;
+                    part = 20;
                     break;
                 case 20:
                     int b = mProjList.Count - 1;
@@ -123,7 +123,7 @@ public class BookSpaner : MonoBehaviour {
                         // Delays are parsed with the invariant culture so that "0.5" reads the
                         // same under every locale.
                         proj3.TimeBeforeNext = float.Parse(v, CultureInfo.InvariantCulture);
-                        e = 0;
+                        part = 0;
                     }
                     break;
             }

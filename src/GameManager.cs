@@ -13,10 +13,10 @@ public class BonusHighscore
 	public int ScoreLevel;
 	public int GoldReward;
 
-	public BonusHighscore(int v1, int v2)
+	public BonusHighscore(int scoreLevel, int goldReward)
 	{
-		ScoreLevel = v1;
-		GoldReward = v2;
+		ScoreLevel = scoreLevel;
+		GoldReward = goldReward;
 	}
 }
 
@@ -27,11 +27,11 @@ public class PlayersDesc
     public int RequestLevel;
     public GameObject Player;
 
-    public PlayersDesc (int v1, int lvl, GameObject v2)
+    public PlayersDesc (int requestedGold, int requestLevel, GameObject player)
 	{
-		RequestedGold = v1;
-        RequestLevel = lvl;
-		Player = v2;
+		RequestedGold = requestedGold;
+        RequestLevel = requestLevel;
+		Player = player;
     }
 }
 
@@ -403,7 +403,7 @@ public class GameManager : MonoBehaviour
     public delegate void OnHighScoreChange(int value);
     public static event OnHighScoreChange OnHighScroreChanged;
 
-    public void UpdateScore(int a)
+    public void UpdateScore(int points)
     {
         if (TrainingMode)
             return;
@@ -421,17 +421,17 @@ public class GameManager : MonoBehaviour
         UpdateRank();
 
         // Every 100 points of score award 10 gold, and any surplus carries over. With Minicounter
-        // at 95 and a = 10, 10 gold is paid and Minicounter becomes 5.
-        if (Minicounter + a >= 100)
+        // at 95 and points = 10, 10 gold is paid and Minicounter becomes 5.
+        if (Minicounter + points >= 100)
         {
-            Minicounter = Minicounter + a - 100;
+            Minicounter = Minicounter + points - 100;
             SetGold(10);
         } else
         {
-            Minicounter += a;
+            Minicounter += points;
         }
 
-        scoreCount += a;
+        scoreCount += points;
         powergauge += 1;
         // The high score follows the running score, and each new high may pay at most one bonus
         // tier per call.
@@ -487,9 +487,9 @@ public class GameManager : MonoBehaviour
 
 
 
-    public void SetGold(int v)
+    public void SetGold(int gold)
     {
-        NbGold += v;
+        NbGold += gold;
 
         PlayerPrefs.SetInt("NbGoldPlayerPrefs", NbGold);
 
@@ -547,9 +547,9 @@ public class GameManager : MonoBehaviour
             GUIMove.Play();
     }
 
-    public void IncreaseExp(int e)
+    public void IncreaseExp(int exp)
     {
-        TotalXP += e;
+        TotalXP += exp;
         PlayerPrefs.SetInt("TotalHitPlayerPrefs", TotalXP);
         UpdateRank();
     }
