@@ -94,8 +94,7 @@ public class BookSpaner : MonoBehaviour {
                     part = 10;
                     break;
                 case 10:
-                    int a = mProjList.Count - 1;
-                    BaseProjectil proj2 = mProjList[a].GetComponent<BaseProjectil>();
+                    BaseProjectil proj2 = mProjList[mProjList.Count - 1].GetComponent<BaseProjectil>();
 
                     if ( v == "L")
                     {
@@ -112,8 +111,7 @@ public class BookSpaner : MonoBehaviour {
                     part = 20;
                     break;
                 case 20:
-                    int b = mProjList.Count - 1;
-                    BaseProjectil proj3 = mProjList[b].GetComponent<BaseProjectil>();
+                    BaseProjectil proj3 = mProjList[mProjList.Count - 1].GetComponent<BaseProjectil>();
                     if (v == "P")
                     {
                         proj3.EntryTime = 5;
@@ -215,7 +213,7 @@ public class BookSpaner : MonoBehaviour {
                     else
                     {
                         mMessageControl.ShowMessage("Well done!");
-                        GameManager.instance.DisableComboTime(); ;
+                        GameManager.instance.DisableComboTime();
                         GameManager.instance.SetGold(10);
                         GameManager.instance.IncreaseExp(5);                        
                     }

@@ -59,7 +59,6 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     public void CenterOnPlayer()
     {
-        Vector3 targetCamPos = target.transform.position + offset + ActionViewPos;
-        transform.position = targetCamPos;
+        transform.position = target.transform.position + offset + ActionViewPos;
     }
 }

@@ -6,7 +6,7 @@ public class ControlInputKeyboard : ControlInput
     {
         if (Input.GetKey(KeyCode.UpArrow))
         {
-            MonoBehaviour.print("You Press anykey");
+            print("You Press anykey");
         }
         if (Input.GetKeyDown(KeyCode.LeftArrow)
             || Input.GetKeyDown(KeyCode.RightArrow)

@@ -413,8 +413,7 @@ public class GameManager : MonoBehaviour
         if (DisplayMessage != null && UnityEngine.Random.Range(0, 10) >= 7 && ComboTime_B == false && DisplayMessage.IsReady())
         {
             int id = UnityEngine.Random.Range(0, Encouragements.Count);
-            string txt = Encouragements[id];
-            DisplayMessage.ShowMessage(txt);
+            DisplayMessage.ShowMessage(Encouragements[id]);
         }
 
 		PlayerPrefs.SetInt("TotalHitPlayerPrefs", TotalXP);

@@ -45,8 +45,7 @@ public class Master : MonoBehaviour
     /// </summary>
     public void ResumeTraining()
     {
-        MasterMessage mes = MessageList[TrainingIndex];
-        mes.ToDone = true;
+        MessageList[TrainingIndex].ToDone = true;
         // True when the finished lesson is the last real one, giving the closing message and 10
         // gold.
         if (TrainingIndex + 1 >= MessageList.Length - 1)

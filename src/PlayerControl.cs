@@ -207,14 +207,14 @@ public class PlayerControl : MonoBehaviour
                     GameManager.instance.UpdateScore(20);
                     GameManager.instance.SetGold(5);
                 }
-                GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity);
                 explode.AddComponent<Explode>();
                 // The projectile is reset for reuse instead of destroyed.
                 other.gameObject.GetComponent<BaseProjectil>().Reset();
             }
             else
             {
-                GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity);
                 explode.AddComponent<Explode>();
                 other.gameObject.GetComponent<BaseProjectil>().Reset();
                 GameManager.instance.UpdateScore(10);
@@ -232,7 +232,7 @@ public class PlayerControl : MonoBehaviour
         {
             GameManager.instance.LoseLive();
         }
-        GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity);
         explode.AddComponent<Explode>();
         other.gameObject.GetComponent<BaseProjectil>().Reset();
     }
