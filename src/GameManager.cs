@@ -262,8 +262,8 @@ public class GameManager : MonoBehaviour
 		if (result == ShowResult.Finished)
 		{
 			Debug.Log("Video completed - Offer a reward to the player");
-            // The life is set to exactly 1, not incremented, matching MaxLives.
-            nblives = 1;
+            // The lives are set to MaxLives, not incremented.
+            nblives = MaxLives;
             // Offer a reward to the player for watching the ad.
             if (gameUiInstance != null)
 			    gameUiInstance.ShowPauseMenu();
@@ -362,7 +362,7 @@ public class GameManager : MonoBehaviour
         // Music and sound both default to off when no preference has been stored.
         SetMusicOnOff(PlayerPrefs.GetInt("MusicEnablePlayerPrefs", 0) > 0 ? true : false);     
         SetSoundOnOff(PlayerPrefs.GetInt("SoundEnablePlayerPrefs", 0) > 0 ? true : false);     
-        nblives = 1;
+        nblives = MaxLives;
 
 		Advertisement.Initialize(gameId, testMode);
 
