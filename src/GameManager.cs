@@ -40,7 +40,7 @@ public class GameManager : MonoBehaviour
     public int NextRank = 0;
     private int CurrentLevel = 0;
 
-    bool ComboTime_B = false;
+    bool ComboTime = false;
 
     private AsyncOperation async;
     private int Minicounter = 0;
@@ -162,12 +162,12 @@ public class GameManager : MonoBehaviour
 
     public void EnableComboTime()
     {
-        ComboTime_B = true;
+        ComboTime = true;
     }
 
     public void DisableComboTime()
     {
-        ComboTime_B = false;
+        ComboTime = false;
     }
 
     /// <summary>
@@ -410,7 +410,7 @@ public class GameManager : MonoBehaviour
 
         TotalXP += 1;
         gameUiInstance.UpdateRankInfos();
-        if (DisplayMessage != null && UnityEngine.Random.Range(0, 10) >= 7 && ComboTime_B == false && DisplayMessage.IsReady())
+        if (DisplayMessage != null && UnityEngine.Random.Range(0, 10) >= 7 && ComboTime == false && DisplayMessage.IsReady())
         {
             int id = UnityEngine.Random.Range(0, Encouragements.Count);
             DisplayMessage.ShowMessage(Encouragements[id]);

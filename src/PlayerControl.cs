@@ -139,7 +139,7 @@ public class PlayerControl : MonoBehaviour
     void Start()
     {
         // Static subscription, removed in OnDestroy.
-        EventControl.Swipe += ControlInput_Swipe;
+        EventControl.Swipe += EventControl_Swipe;
         mAnim = GetComponent<Animator>();
         // Captured at start; the enable methods keep this X and replace only Y.
         DefaultColliderOffset = GetComponent<Collider2D>().offset;
@@ -147,10 +147,10 @@ public class PlayerControl : MonoBehaviour
 
     void OnDestroy()
     {
-        EventControl.Swipe -= ControlInput_Swipe;
+        EventControl.Swipe -= EventControl_Swipe;
     }
 
-    void ControlInput_Swipe(EventControl.SwipeDirection obj)
+    void EventControl_Swipe(EventControl.SwipeDirection obj)
     {
         if (mAnim == null)
         {
