@@ -209,7 +209,7 @@ public class PlayerControl : MonoBehaviour
                 }
                 GameObject explode = Instantiate(ExplodeMeteor, other.gameObject.transform.position, Quaternion.identity);
                 explode.AddComponent<Explode>();
-                // The projectile is reset for reuse instead of destroyed.
+                // Reset moves the projectile off screen and destroys it.
                 other.gameObject.GetComponent<BaseProjectil>().Reset();
             }
             else
@@ -224,7 +224,7 @@ public class PlayerControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from outside to count a missed projectile: costs a life and recycles it.
+    /// Called from outside to count a missed projectile: costs a life and removes it.
     /// </summary>
     public void ForceLose(Collider2D other)
     {
