@@ -44,8 +44,8 @@ public class ControlInputKeyboard : ControlInput
             }
             else
             {
-                // Reached only when opposite keys cancel out to a zero vector; it then counts as
-                // Right, and clears the hold state when a hold time is set.
+                // Not reached with arrow keys, as Left beats Right and Down beats Up; a zero vector
+                // would count as Right, and clear the hold state when a hold time is set.
                 if (!Holding)
                     EventControl.CallSwipe(EventControl.SwipeDirection.Right);                    
                 else if (HoldTime > 0)

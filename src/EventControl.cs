@@ -5,7 +5,7 @@ public class EventControl : MonoBehaviour
     public delegate void ControlEvent(SwipeDirection value);
     public static event ControlEvent Swipe;
     /// <summary>
-    /// Only Up, Down, Right and touch are raised by the input classes shown here.
+    /// Only Up, Down, Left, Right and touch are raised by the input classes here.
     /// </summary>
     public enum SwipeDirection { Up, UpRight, UpLeft, Down, Right, Left, touch , Hold, HoldTouchRelease }
 
